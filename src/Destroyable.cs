@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Destroyable : MonoBehaviour {
+	private void Remove() {
+		Destroy(gameObject);
+	}
+}

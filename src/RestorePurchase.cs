@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RestorePurchase : MonoBehaviour {
+
+	public GameObject restorePopup;
+
+	private void OnMouseUp() {
+		Instantiate(restorePopup);
+	}
+}
