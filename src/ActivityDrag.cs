@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ActivityDrag : MonoBehaviour
+{
+    public bool valid;
+    public bool finish;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GUIController : MonoBehaviour
+{
+    public static bool stay;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class IAPList : MonoBehaviour
+{
+    public void UpdatePrice() { }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SidePanel : MonoBehaviour
+{
+    public static string sceneName;
+    public bool preventHidePopup;
+
+    public void Hide()
+    {
+    }
+}
