@@ -8,17 +8,17 @@ public static class Program
     public static void Main()
     {
         Scenes.Start();
+        Engine.Run(1);
         Show();
         Tap("Adventure");
         Tap("Letter A");
-        Engine.Run(1.5f);
-        Console.WriteLine("The rabbit stands on step " + RabbitController.step + " at " + Scenes.Find("Rabbit").transform.position);
+        Engine.Run(1);
+        Console.WriteLine("The rabbit hops to step " + RabbitController.step + ", at " + Scenes.Find("Rabbit").transform.position);
         Tap("Rabbit");
     }
 
     static void Tap(string name)
     {
-        Engine.Run(1);
         Console.WriteLine("> tap " + name);
         Engine.Tap(Scenes.Find(name));
         Engine.Run(1);
