@@ -140,9 +140,13 @@ public static partial class Scenes
         Button<ProcessQuit>("No", 1, -1, quit.transform).popup = quit;
         menu.quitPopup = Engine.Prefab(quit);
 
-        Button<MainMenuSelect>("Adventure", -3, 0).sceneName = "Big Map";
-        Find("Adventure").GetComponent<MainMenuSelect>().isAdventure = true;
-        Button<MainMenuSelect>("Play", 3, 0).sceneName = "Minigame";
+        MainMenuSelect adventure = Button<MainMenuSelect>("Adventure", -3, 0);
+        adventure.sceneName = "Big Map";
+        adventure.isAdventure = true;
+        Text("Adventure Label", "Adventure", 0, 0, adventure.transform);
+        MainMenuSelect play = Button<MainMenuSelect>("Play", 3, 0);
+        play.sceneName = "Minigame";
+        Text("Play Label", "Play", 0, 0, play.transform);
         Text("Gems", "", 6, 4).gameObject.AddComponent<GemController>();
         TextMesh name = Text("Name", "", -5, 4);
         name.gameObject.AddComponent<LoadName>();
