@@ -123,7 +123,7 @@ public static partial class Scenes
         toast.text = Text("Toast Text", "", 0, 0, toast.transform);
         s.toast = Engine.Prefab(toast.gameObject);
 
-        Add<AssetBundleIniter>("Asset Bundles");
+        Add<AssetBundleIniter>("Asset Bundles").url = BundleUrl();
         Add<Purchaser>("Purchaser");
     }
 
