@@ -31,6 +31,8 @@ public static partial class Scenes
         MethodInfo scene = typeof(Scenes).GetMethod(name.Replace(" ", ""), BindingFlags.Static | BindingFlags.NonPublic, null, new System.Type[0], null);
         if (scene != null)
             scene.Invoke(null, null);
+        else if (Words.Any(w => w.Contains(name)))
+            CardScene();
     }
 
     public static GameObject Find(string name)
