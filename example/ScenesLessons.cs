@@ -46,7 +46,8 @@ public static partial class Scenes
         {
             ListenController c = Add<ListenController>("Listening " + words[0][0]);
             c.popup = popup;
-            c.objects = words.Take(c.count = 3).Select((w, i) =>
+            c.count = 3;
+            c.objects = words.Take(3).Select((w, i) =>
             {
                 HiddenObject o = Button<HiddenObject>(w, -5 + 5 * i, 2, c.transform);
                 o.text = w;

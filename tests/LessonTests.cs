@@ -99,6 +99,10 @@ public class LessonTests : Fresh
         Assert.Equal(3, pictures.Count(p => p.valid && Scenes.Words[2].Contains(p.name.Replace("(Clone)", ""))));
         Assert.Equal(10, a.dots.Count);
         Vector3 basket = a.basketText.transform.position;
+        Vector3 home = pictures[5].transform.position;
+        Engine.Drag(home, new Vector3(5, 3, 0));
+        Assert.False(pictures[5].finish || SoundController.main.activityIncorrect.isPlaying);
+        Assert.Equal(home, pictures[5].transform.position);
         foreach (ActivityDrag p in pictures)
         {
             Vector3 place = p.transform.position, other = pictures.First(o => !o.finish && o != p).transform.position;
