@@ -124,6 +124,7 @@ public static partial class Scenes
         s.toast = Engine.Prefab(toast.gameObject);
 
         Add<AssetBundleIniter>("Asset Bundles");
+        StorePrices();
         Add<Purchaser>("Purchaser");
     }
 
@@ -150,6 +151,7 @@ public static partial class Scenes
         BarMenu bar = Add<BarMenu>("Bar", 0, -4);
         bar.backButton = Obj("Bar Back", -7, 0, bar.transform);
         bar.everythingElse = Obj("Bar Buttons", 0, 0, bar.transform);
+        GiftObject();
     }
 
     static void BigMap()
@@ -195,6 +197,7 @@ public static partial class Scenes
         ShopClose close = Button<ShopClose>("Purchase Close", 7, 4, p.transform);
         close.gameObject.AddComponent<SpriteRenderer>();
         close.shop = p.GetComponent<Animator>();
+        StoreButtons(p);
         return p;
     }
 

@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         static GameObject mouseTarget;
 
-        /// <summary>Empties the scene, the clock, the input and PlayerPrefs, as a fresh start of the player.</summary>
+        /// <summary>Empties the scene, the clock, the input, PlayerPrefs and the stand-in store, as a fresh start of the player.</summary>
         public static void Reset()
         {
             objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); keysDown.Clear();
@@ -29,6 +29,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             SceneManager.Reset();
             Application.quitCalled = false;
+            Purchasing.StandInStore.Reset();
         }
 
         /// <summary>The live objects of the scene and of those kept across scenes.</summary>
