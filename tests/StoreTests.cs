@@ -13,7 +13,6 @@ public class StoreTests : Fresh, IDisposable
     public StoreTests()
     {
         Environment.SetEnvironmentVariable("GAME_SERVER", Shipped);
-        UnityEngine.Random.InitState(6);
     }
 
     public void Dispose() { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
@@ -48,9 +47,10 @@ public class StoreTests : Fresh, IDisposable
         Engine.Run(1);
     }
 
-    // Taps a buy button and answers the parent question rightly or wrongly.
+    // Taps a buy button and answers the parent question rightly or wrongly (seeded: no option repeats the sum).
     static void Buy(string button, bool right)
     {
+        UnityEngine.Random.InitState(6);
         Tap(button);
         string[] q = Text("Purchase Question").Split(' ');
         string sum = (int.Parse(q[0]) + int.Parse(q[2])).ToString();
@@ -72,6 +72,10 @@ public class StoreTests : Fresh, IDisposable
         StandInStore.pays = true;
         Buy("Buy Mini", false);
         Assert.False(Unlocked(4));
+        StandInStore.prices.Remove("com.kins.dranozo.e");
+        Buy("Buy Mini", true);
+        Assert.False(Unlocked(4));
+        StandInStore.Price("com.kins.dranozo.e", "$0.99", 0.99m);
         Buy("Buy Mini", true);
         Assert.True(Unlocked(4));
         Assert.False(Unlocked(5));
