@@ -150,6 +150,7 @@ public static partial class Scenes
         BarMenu bar = Add<BarMenu>("Bar", 0, -4);
         bar.backButton = Obj("Bar Back", -7, 0, bar.transform);
         bar.everythingElse = Obj("Bar Buttons", 0, 0, bar.transform);
+        MainMenuParts();
     }
 
     static void BigMap()
