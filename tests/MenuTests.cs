@@ -44,9 +44,9 @@ public class MenuTests : Fresh
 	public void SceneButtons()
 	{
 		Menu();
-		var b = Btn("Big Map"); b.dragCheck = b.disableOnPopupShow = b.willStayAtCard = true;
+		var b = Btn("Big Map"); b.disableOnPopupShow = b.willStayAtCard = true;
 		Drag(V(0, 2), V(3, 2));
-		Drag(V(0, 2), V(0.3f, 2)); // 21 px
+		b.dragCheck = true; Drag(V(0, 2), V(0.3f, 2)); // 21 px
 		Popup.main.visible = true; Tap(b.gameObject); Popup.main.visible = false;
 		Run(0.5f); False(Masked);
 		Drag(V(0, 2), V(0, 2)); True(b.transform.localScale.x < 0.9f && Masked);
