@@ -21,7 +21,7 @@ public static partial class Scenes
     }
 
     /// <summary>On the Main Menu: the parents' button in the bar, its sum question waiting above the
-    /// screen (y 20) until its animator shows it, and the hidden reset on the title.</summary>
+    /// screen (y 20) until its animator shows it, and the hidden reset at the top.</summary>
     static void MainMenuParts()
     {
         ParentButton parent = Button<ParentButton>("Parents Button", 3, 0, Find("Bar Buttons").transform);
