@@ -158,6 +158,7 @@ public static partial class Scenes
         bar.backButton = Obj("Bar Back", -7, 0, bar.transform);
         bar.everythingElse = Obj("Bar Buttons", 0, 0, bar.transform);
         GiftObject();
+        MainMenuParts();
     }
 
     static void BigMap()
