@@ -37,9 +37,9 @@ public class GUIController : MonoBehaviour
         if (keyboard != null)
         {
             GetComponent<TextMesh>().text = keyboard.text;
-            if (!lastDone && keyboard.done && !keyboard.wasCanceled && keyboard.text.Trim() != string.Empty)
+            if (!lastDone && keyboard.done && !keyboard.wasCanceled)
             {
-                PlayerPrefs.SetString("name", keyboard.text.Trim());
+                PlayerPrefs.SetString("name", keyboard.text);
                 SceneManager.LoadScene("Main Menu");
             }
             lastDone = keyboard.done;

@@ -11,17 +11,17 @@ public class MenuTests : Fresh
 	static Animator Mask => TransitionAnimator.main.GetComponent<Animator>();
 	static bool Masked => Mask.GetBool("mask");
 	static Animator Anim(Component c) => c.gameObject.AddComponent<Animator>();
-	static SoundController S => SoundController.main;
+	static SoundController Sounds => SoundController.main;
 	static string[] Texts => Scenes.Texts();
-	static GameObject F(string n) => Scenes.Find(n);
-	static int P(string k) => PlayerPrefs.GetInt(k);
-	static string Str(string k) => PlayerPrefs.GetString(k);
-	static Vector3 V(float x, float y) => new Vector3(x, y, 0);
-	static void Esc() => Press(KeyCode.Escape);
+	static GameObject Find(string n) => Scenes.Find(n);
+	static int Pref(string k) => PlayerPrefs.GetInt(k);
+	static string PrefText(string k) => PlayerPrefs.GetString(k);
+	static Vector3 At(float x, float y) => new Vector3(x, y, 0);
+	static void Escape() => Press(KeyCode.Escape);
 	static void Load(string s) { SceneManager.LoadScene(s); Frame(); }
 	static void Menu() { Scenes.Start(); Run(0.5f); }
 	static T Make<T>(float x = 0) where T : Component, new() { T c = Scenes.Add<T>(typeof(T).Name, x, 2); Scenes.Collider(c); return c; }
-	static SceneTransition Btn(string scene) { var b = Make<SceneTransition>(); b.sceneName = scene; Frame(); return b; }
+	static SceneTransition SceneButton(string scene) { var b = Make<SceneTransition>(); b.sceneName = scene; Frame(); return b; }
 
 	[Fact]
 	public void MainMenu()
@@ -30,37 +30,37 @@ public class MenuTests : Fresh
 		BackButton.backToRevision = true; LetterTile.unlock = LetterTile.unlockSmall = 3;
 		Menu();
 		False(BackButton.backToRevision); Equal(-2, LetterTile.unlock + LetterTile.unlockSmall);
-		Null(F("Bar Back")); Equal(-0.5f, F("Bar Buttons").transform.localPosition.x);
+		Null(Find("Bar Back")); Equal(-0.5f, Find("Bar Buttons").transform.localPosition.x);
 		Contains("Alexandrin...", Texts); Contains("7", Texts);
-		Esc(); Esc(); Single(Objects, g => g.name == "Quit Popup(Clone)");
-		Tap(F("No")); True(F("Quit Popup(Clone)") == null && !Application.hasQuit);
-		Esc(); Tap(F("Yes")); True(Application.hasQuit);
-		Tap(F("Play")); True(S.letsPlay.isPlaying && Masked && !S.letsGo.isPlaying);
+		Escape(); Escape(); Single(Objects, g => g.name == "Quit Popup(Clone)");
+		Tap(Find("No")); True(Find("Quit Popup(Clone)") == null && !Application.hasQuit);
+		Escape(); Tap(Find("Yes")); True(Application.hasQuit);
+		Tap(Find("Play")); True(Sounds.letsPlay.isPlaying && Masked && !Sounds.letsGo.isPlaying);
 		Run(0.3f); Equal("Minigame", Scene);
-		Load("Main Menu"); Run(0.5f); Tap(F("Adventure")); True(S.letsGo.isPlaying);
+		Load("Main Menu"); Run(0.5f); Tap(Find("Adventure")); True(Sounds.letsGo.isPlaying);
 	}
 
 	[Fact]
 	public void SceneButtons()
 	{
 		Menu();
-		var b = Btn("Big Map"); b.disableOnPopupShow = b.willStayAtCard = true;
-		Drag(V(0, 2), V(3, 2));
-		b.dragCheck = true; Drag(V(0, 2), V(0.3f, 2)); // 21 px
+		var b = SceneButton("Big Map"); b.disableOnPopupShow = b.willStayAtCard = true;
+		Drag(At(0, 2), At(3, 2));
+		b.dragCheck = true; Drag(At(0, 2), At(0.3f, 2)); // 21 px
 		Popup.main.visible = true; Tap(b.gameObject); Popup.main.visible = false;
 		Run(0.5f); False(Masked);
-		Drag(V(0, 2), V(0, 2)); True(b.transform.localScale.x < 0.9f && Masked);
+		Drag(At(0, 2), At(0, 2)); True(b.transform.localScale.x < 0.9f && Masked);
 		Run(0.22f); Equal(1, b.transform.localScale.x);
 		Run(0.1f); Equal("Big Map", Scene);
-		True(Mask.GetBool("unmask") && P("unmask") == 0 && P("StayAtCard") == 1);
-		Equal("Main Menu", Str("BackScene"));
+		True(Mask.GetBool("unmask") && Pref("unmask") == 0 && Pref("StayAtCard") == 1);
+		Equal("Main Menu", PrefText("BackScene"));
 		TransitionAnimator.main.dontRecord = true;
-		var s = Btn(""); s.shop = Anim(s);
+		var s = SceneButton(""); s.shop = Anim(s);
 		Tap(s.gameObject); Run(0.5f); True(s.shop.GetBool("show") && Scene == "Big Map");
-		Btn("Main Menu").androidBackButton = true;
-		Esc(); Run(0.5f); Equal("Main Menu", Scene); Equal("Main Menu", Str("BackScene"));
-		Btn("Big Map").defaultEvent = true;
-		Drag(V(0, 2), V(3, 2)); Run(0.5f); Equal("Big Map", Scene); // OnMouseUp, wherever released
+		SceneButton("Main Menu").androidBackButton = true;
+		Escape(); Run(0.5f); Equal("Main Menu", Scene); Equal("Main Menu", PrefText("BackScene"));
+		SceneButton("Big Map").defaultEvent = true;
+		Drag(At(0, 2), At(3, 2)); Run(0.5f); Equal("Big Map", Scene); // OnMouseUp, wherever released
 	}
 
 	[Fact]
@@ -68,42 +68,42 @@ public class MenuTests : Fresh
 	{
 		Menu();
 		var e = Make<ButtonEffect>(); Frame();
-		Drag(V(0, 2), V(0, 2)); True(e.transform.localScale.x < 0.9f);
+		Drag(At(0, 2), At(0, 2)); True(e.transform.localScale.x < 0.9f);
 		Run(0.3f); Equal(1, e.transform.localScale.x);
 		var p = Make<PopupPositiveSceneButton>(3); p.sceneName = "Big Map"; p.animDelay = 0.3f; p.anim = Anim(p);
 		Frame(); Tap(p.gameObject); Run(0.2f);
 		True(p.transform.localScale.x == 0 && p.anim.GetBool("start")); False(p.GetComponent<BoxCollider2D>().enabled || Masked);
-		Run(0.1f); True(Masked && P("unmask") == 1);
+		Run(0.1f); True(Masked && Pref("unmask") == 1);
 		Run(0.6f); Equal("Big Map", Scene);
 		Tap(Make<BackButton>().gameObject); True(Masked);
 		Run(0.6f); Equal("Small Map", Scene);
 		BackButton.backToRevision = true; Make<BackButton>(); Frame();
-		Esc(); Run(0.6f); Equal("Minigame", Scene);
+		Escape(); Run(0.6f); Equal("Minigame", Scene);
 	}
 
 	[Fact]
 	public void SetName()
 	{
 		Scenes.Start(); Load("Yes No"); Frame();
-		var q = F("Question").GetComponent<AudioSource>();
+		var q = Find("Question").GetComponent<AudioSource>();
 		False(q.isPlaying); Run(0.2f); True(q.isPlaying);
-		Tap(F("Yes")); Run(0.5f); Equal("Set Name", Scene);
+		Tap(Find("Yes")); Run(0.5f); Equal("Set Name", Scene);
 		Type("Zed", true); Run(0.2f); Equal("Set Name", Scene);
-		Tap(F("Name Field")); Type("Ann"); Run(0.2f);
+		Tap(Find("Name Field")); Type("Ann"); Run(0.2f);
 		Equal("Main Menu", Scene); Contains("Ann", Texts);
-		Tap(F("Name")); Run(0.5f); Equal("Set Name", Scene); Contains("Ann", Texts);
-		Type("Bo"); Run(0.2f); Equal("Bo", Str("name"));
+		Tap(Find("Name")); Run(0.5f); Equal("Set Name", Scene); Contains("Ann", Texts);
+		Type("Bo"); Run(0.2f); Equal("Bo", PrefText("name"));
 		Load("Yes No"); Run(0.1f); Equal("Main Menu", Scene);
 		YesNoController.stay = true; Load("Yes No"); Frame();
-		True(F("Question").GetComponent<AudioSource>().isPlaying && !YesNoController.stay);
-		Esc(); True(Application.hasQuit && Scene == "Yes No");
+		True(Find("Question").GetComponent<AudioSource>().isPlaying && !YesNoController.stay);
+		Escape(); True(Application.hasQuit && Scene == "Yes No");
 	}
 
 	[Fact]
 	public void ParentsArea()
 	{
 		Random.InitState(3); Menu();
-		var pb = F("Parents Button").GetComponent<ParentButton>();
+		var pb = Find("Parents Button").GetComponent<ParentButton>();
 		GameObject Ask(bool right)
 		{
 			Tap(pb.gameObject);
@@ -112,8 +112,8 @@ public class MenuTests : Fresh
 			True(Popup.main.visible && pb.popup.GetBool("show")); Single(pb.options, o => o.text == sum);
 			return pb.options.First(o => (o.text == sum) == right).gameObject;
 		}
-		Tap(Ask(false)); False(Popup.main.visible || pb.popup.GetBool("show")); True(S.activityIncorrect.isPlaying);
-		Tap(Ask(true)); True(S.activityCorrect.isPlaying && Masked);
+		Tap(Ask(false)); False(Popup.main.visible || pb.popup.GetBool("show")); True(Sounds.activityIncorrect.isPlaying);
+		Tap(Ask(true)); True(Sounds.activityCorrect.isPlaying && Masked);
 		Run(0.6f); Equal("Parents", Scene);
 	}
 
@@ -123,11 +123,11 @@ public class MenuTests : Fresh
 		string[] keys = { "unlock 25", "unlock small 0", "Loaded Level 3", "gem", "star", "Redeem" };
 		foreach (string k in keys) PlayerPrefs.SetInt(k, 1);
 		Menu();
-		var r = F("Hidden Reset");
+		var r = Find("Hidden Reset");
 		for (int i = 0; i < 4; i++) Tap(r);
-		Run(0.1f); True(r != null && keys.All(k => P(k) == 1));
+		Run(0.1f); True(r != null && keys.All(k => Pref(k) == 1));
 		Tap(r); Run(0.1f);
-		True(r == null && Scene == "Main Menu" && keys.All(k => P(k) == 0)); Contains("0", Texts);
+		True(r == null && Scene == "Main Menu" && keys.All(k => Pref(k) == 0)); Contains("0", Texts);
 	}
 
 	[Fact]
@@ -141,15 +141,15 @@ public class MenuTests : Fresh
 		Frame(); p.visible = true; Tap(c.gameObject);
 		False(c.shop.GetBool("show") || c.popup.activeSelf || p.visible);
 		c.destroy = true; c.popup = Scenes.Obj("Box");
-		Scenes.Add<IntroductionPage>("Intro").toast = S.toast.GetComponent<Toast>();
-		Esc(); Esc(); Frame(); True(c.popup == null);
+		Scenes.Add<IntroductionPage>("Intro").toast = Sounds.toast.GetComponent<Toast>();
+		Escape(); Escape(); Frame(); True(c.popup == null);
 		var t = Single(Objects, g => g.GetComponent<Toast>() != null);
 		Equal("You cannot go back on this stage", t.GetComponent<Toast>().text.text);
 		Equal(new Vector3(0, -5, -9), t.transform.position);
 		Load("Big Map"); Frame(); True(t != null && Toast.show);
 		t.SendMessage("Destroy"); Frame(); True(t == null && !Toast.show);
 		var q = Scenes.Add<QuitPopup>("Q"); q.anim = Anim(q); Frame();
-		Esc(); True(q.anim.GetBool("show"));
+		Escape(); True(q.anim.GetBool("show"));
 		q.Hide(); False(q.anim.GetBool("show") || Application.hasQuit); q.Quit(); True(Application.hasQuit);
 	}
 
@@ -157,19 +157,19 @@ public class MenuTests : Fresh
 	public void AlignMusicAnimationEventsGems()
 	{
 		PlayerPrefs.SetInt("gem", 2); Menu();
-		float[] Vol() => new[] { S.bigMap.volume, S.inGame.volume, S.smallMap.volume };
-		Equal(new float[] { 1, 0, 0 }, Vol());
+		float[] Volumes() => new[] { Sounds.bigMap.volume, Sounds.inGame.volume, Sounds.smallMap.volume };
+		Equal(new float[] { 1, 0, 0 }, Volumes());
 		GemController.main.AddValue(3); Contains("2", Texts);
 		GemController.main.gameObject.SendMessage("UpdateValue"); Contains("5", Texts);
-		var a = Scenes.Add<Align>("A"); a.tr = true; a.space = V(-1, -1);
-		var b = Scenes.Add<Align>("B"); b.align = new Vector2(0.5f, 0); b.space = V(0, 1);
+		var a = Scenes.Add<Align>("A"); a.tr = true; a.space = At(-1, -1);
+		var b = Scenes.Add<Align>("B"); b.align = new Vector2(0.5f, 0); b.space = At(0, 1);
 		var fx = Scenes.Add<ParticleSystem>("FX"); fx.gameObject.AddComponent<ParticleControl>();
 		var d = Scenes.Add<Destroyable>("D"); Frame();
 		Equal(5 * 1280f / 720 - 1, a.transform.position.x, 3); Equal(4, a.transform.position.y);
-		Equal(V(0, -4), b.transform.position);
-		fx.gameObject.SendMessage("PlayParticle"); True(fx.isPlaying && S.listeningCorrect.isPlaying);
+		Equal(At(0, -4), b.transform.position);
+		fx.gameObject.SendMessage("PlayParticle"); True(fx.isPlaying && Sounds.listeningCorrect.isPlaying);
 		d.gameObject.SendMessage("Remove"); Frame(); True(d == null);
-		Load("Reading"); Scenes.Add<BackgroundSound>("M"); Frame(); Equal(new float[3], Vol());
-		Load("Small Map"); Frame(); Equal(new float[] { 0, 0, 1 }, Vol());
+		Load("Reading"); Scenes.Add<BackgroundSound>("M"); Frame(); Equal(new float[3], Volumes());
+		Load("Small Map"); Frame(); Equal(new float[] { 0, 0, 1 }, Volumes());
 	}
 }
