@@ -28,7 +28,7 @@ namespace UnityEngine
             frame = 0; mouseDown = mouseUp = false; mouseTarget = null;
             PlayerPrefs.DeleteAll();
             SceneManager.Reset();
-            Application.quitCalled = false;
+            Application.hasQuit = false;
             Purchasing.StandInStore.Reset();
         }
 

@@ -124,10 +124,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        internal static bool quitCalled;
-        /// <summary>Recorded, for the host to read; the player goes on.</summary>
-        public static void Quit() { quitCalled = true; }
-        public static bool hasQuit { get { return quitCalled; } }
+        /// <summary>Recorded in hasQuit, for the host to read; the player goes on.</summary>
+        public static void Quit() { hasQuit = true; }
+        public static bool hasQuit { get; internal set; }
         public static bool isLoadingLevel { get { return SceneManagement.SceneManager.loading; } }
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { return new AsyncOperation { isDone = true }; }
     }
