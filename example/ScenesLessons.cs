@@ -105,7 +105,6 @@ public static partial class Scenes
             tile.selectIndex = i;
             tile.panel = panel;
             tile.lockPopup = lockPopup;
-            tile.disabled = i >= 4 && PlayerPrefs.GetInt("unlock " + i) == 0;
         }
         ShopClose close = Button<ShopClose>("Panel Close", 4, 4, panel.transform);
         close.gameObject.AddComponent<SpriteRenderer>();

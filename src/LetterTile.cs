@@ -32,6 +32,8 @@ public class LetterTile : MonoBehaviour
         {
             unlockSmall = PlayerPrefs.GetInt("unlock small");
         }
+        // As on the big map, a letter from E on stays locked until it is bought.
+        disabled = selectIndex >= 4 && PlayerPrefs.GetInt("unlock " + selectIndex) == 0;
         box = GetComponent<BoxCollider2D>();
     }
 	

@@ -147,6 +147,14 @@ public class LessonTests : Fresh
         Assert.Equal("Minigame", Scene);
         Assert.True(Shows("Lock Popup") && Popup.main.visible);
         Assert.False(Shows("Side Panel"));
+
+        PlayerPrefs.SetInt("unlock 4", 1);
+        Open("Minigame");
+        Engine.Tap(Scenes.Find("Writing"));
+        Engine.Tap(Scenes.Find("Tile E"));
+        Engine.Run(0.6f);
+        Assert.Equal("Writing", Scene);
+        Assert.Equal(4, DrawPlaceHolder.selected);
     }
 
     [Theory, InlineData(2, "Writing"), InlineData(3, "Reading")]
