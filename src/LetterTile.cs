@@ -32,8 +32,8 @@ public class LetterTile : MonoBehaviour
         {
             unlockSmall = PlayerPrefs.GetInt("unlock small");
         }
-        // As on the big map, a letter from E on stays locked until it is bought.
-        disabled = selectIndex >= 4 && PlayerPrefs.GetInt("unlock " + selectIndex) == 0;
+        // The big map's rule: a letter from E on stays locked until it is bought.
+        disabled = LevelList.Locked(selectIndex);
         box = GetComponent<BoxCollider2D>();
     }
 	

@@ -33,7 +33,7 @@ public class LevelList : MonoBehaviour
     void Select(int level)
     {
         selectedLevel = level;
-        if (level >= 4 && PlayerPrefs.GetInt("unlock " + level) == 0)
+        if (Locked(level))
         {
             Popup.main.visible = true;
             purchasePopup.GetComponent<Animator>().SetBool("show", true);
@@ -46,6 +46,12 @@ public class LevelList : MonoBehaviour
         TransitionAnimator.main.GetComponent<Animator>().SetTrigger("mask");
         PlayerPrefs.SetInt("unmask", 1);
         StartCoroutine("LoadSmallMap");
+    }
+
+    /// <summary>From level 4 (E) on, a letter stays locked until it is bought.</summary>
+    public static bool Locked(int level)
+    {
+        return level >= 4 && PlayerPrefs.GetInt("unlock " + level) == 0;
     }
 
     IEnumerator LoadSmallMap()
