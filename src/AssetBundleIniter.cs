@@ -10,7 +10,8 @@ public class AssetBundleIniter : MonoBehaviour {
 	public static bool isAssetBundleInited = false;
 
 	void Start () {
-		main = this;
+		if (!isAssetBundleInited)
+			main = this;
 		Init();
 	}
 

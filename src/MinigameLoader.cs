@@ -36,6 +36,7 @@ public class MinigameLoader : MonoBehaviour
         if (level < 4)
         {
             DestroyObject();
+            return;
         }
 
         // Clearing start lets Update begin loading once AssetBundleIniter reports ready, and only
@@ -115,7 +116,7 @@ public class MinigameLoader : MonoBehaviour
 
         yield return StartCoroutine(request);
 
-        if (request == null)
+        if (request == null || request.GetAsset<GameObject>() == null)
         {
             ErrorHandling();
 
@@ -135,7 +136,7 @@ public class MinigameLoader : MonoBehaviour
 
             yield return StartCoroutine(request);
 
-            if (request == null)
+            if (request == null || request.GetAsset<GameObject>() == null)
             {
                 ErrorHandling();
 
@@ -156,7 +157,7 @@ public class MinigameLoader : MonoBehaviour
 
             yield return StartCoroutine(request);
 
-            if (request == null)
+            if (request == null || request.GetAsset<GameObject>() == null)
             {
                 ErrorHandling();
 
@@ -175,7 +176,7 @@ public class MinigameLoader : MonoBehaviour
 
         yield return StartCoroutine(request);
 
-        if (request == null)
+        if (request == null || request.GetAsset<GameObject>() == null)
         {
             ErrorHandling();
 
@@ -195,6 +196,13 @@ public class MinigameLoader : MonoBehaviour
 
             yield return StartCoroutine(request);
 
+            if (request == null || request.GetAsset<GameObject>() == null)
+            {
+                ErrorHandling();
+
+                yield break;
+            }
+
             Resources.UnloadUnusedAssets();
 
             current++;
@@ -207,7 +215,7 @@ public class MinigameLoader : MonoBehaviour
 
         yield return StartCoroutine(request);
 
-        if (request == null)
+        if (request == null || request.GetAsset<GameObject>() == null)
         {
             ErrorHandling();
 

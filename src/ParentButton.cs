@@ -21,7 +21,9 @@ public class ParentButton : MonoBehaviour {
 		question.text = a + " + " + b + " =  ?";
 
 		for (int i = 0; i < options.Length; ++i) {
-			options[i].text = Random.Range(60,200).ToString();
+			do {
+				options[i].text = Random.Range(60,200).ToString();
+			} while (options[i].text == (a+b).ToString());
 		}
 		correct = Random.Range(0, options.Length);
 		options[correct].text = (a+b).ToString();

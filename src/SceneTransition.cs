@@ -155,7 +155,8 @@ public class SceneTransition : MonoBehaviour {
 		// When the bundle request ends without a result, the mask is lifted here and the unmask
 		// flag is cleared.
 		if (request.Current == null) {
-			TransitionAnimator.main.GetComponent<Animator> ().SetTrigger ("unmask");
+			if (TransitionAnimator.main != null)
+				TransitionAnimator.main.GetComponent<Animator> ().SetTrigger ("unmask");
 			PlayerPrefs.SetInt ("unmask", 0);
 		}
 	}

@@ -26,6 +26,8 @@ public class AssetBundleTests : Fresh, IDisposable
     void Start(params string[] bundles)
     {
         Write(bundles);
+        foreach (string b in bundles)
+            AssetBundle.Register(b.Split(": ")[1], Engine.Prefab(new GameObject(b)));
         Scenes.Bundles = dir;
         Scenes.Start();
     }
@@ -100,6 +102,18 @@ public class AssetBundleTests : Fresh, IDisposable
         Assert.True(loader.anim.GetBool("disable"));
         Directory.Delete(dir, true);
         Assert.NotNull(FlashcardSetE());
+    }
+
+    [Fact]
+    public void AFailedReadingBundleGoesBackAndLeavesTheLevelUnloaded()
+    {
+        Online(true);
+        Start(Level4().Where(b => !b.StartsWith("reading/reading4/2")).ToArray());
+        MinigameLoader loader = SmallMap(4);
+        Engine.Run(1);
+        Assert.Equal("Big Map", SceneManager.GetActiveScene().name);
+        Assert.False(loader.anim.GetBool("end"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Loaded Level 4"));
     }
 
     [Fact]
