@@ -85,9 +85,9 @@ public class ActivityList : MonoBehaviour {
             {
                 GameObject dotClone;
                 if (i < 9)
-                    dotClone = (GameObject)Instantiate(dot);
+                    dotClone = Instantiate(dot);
                 else
-                    dotClone = (GameObject)Instantiate(arrow);
+                    dotClone = Instantiate(arrow);
 
                 dots.Add(dotClone);
 
@@ -226,7 +226,7 @@ public class ActivityList : MonoBehaviour {
         // Create
         for (int i = 0; i < list.Count; i++)
         {
-            GameObject clone = (GameObject)Instantiate(list[i]);
+            GameObject clone = Instantiate(list[i]);
             clone.transform.parent = transform;
             Vector3 pos = clone.transform.localPosition;
             // With cols 3, picture 4 lands in column 1 of row 1.
