@@ -32,14 +32,14 @@ public class SceneTransition : MonoBehaviour {
     {
         if(fromTime != -1)
         {
-            var x = transform.localScale;
+            var scale = transform.localScale;
             // The press animation lasts 0.2 s and fromTime -1 means idle. At 0.1 s, shrinking from
             // 1.0 toward 0.8 gives 0.9.
-            x.x = Mathf.SmoothStep(fromScale, toScale, (Time.time - fromTime) / 0.2f);
-            if(Time.time - fromTime > 0.2f) { fromTime = -1; x.x = toScale; }
+            scale.x = Mathf.SmoothStep(fromScale, toScale, (Time.time - fromTime) / 0.2f);
+            if(Time.time - fromTime > 0.2f) { fromTime = -1; scale.x = toScale; }
             // Y follows X so the button scales uniformly, and Z is left unchanged.
-            x.y = x.x;
-            transform.localScale = x;
+            scale.y = scale.x;
+            transform.localScale = scale;
         }
 
 		// The scale animation above still runs, but a button with no scene, bundle or shop ignores
