@@ -128,8 +128,8 @@ public class ActivityList : MonoBehaviour {
         // A test value other than -1 overrides the letter chosen from the menu.
         if (test != -1)
             req = test;
-        // 65 is 'A', so req 0 shows A and req 25 shows Z.
-        string letter = ((char)(65+req)).ToString();
+        // req 0 shows A and req 25 shows Z.
+        string letter = ((char)('A'+req)).ToString();
         title.text = "Collect 3 letters " + letter;
         basketText.text = letter;
         StartCoroutine("Continue");

@@ -31,20 +31,20 @@ public class ListenQuestion : MonoBehaviour {
         original = text;
         // The word is shown without its first letter; text must be at least one character long.
         endText.text = text.Substring(1);
-        int begin = text[0];
+        int firstLetter = text[0];
         // The wrong option is a random capital from A to Z, never equal to the real first letter.
-        int end = 65+Random.Range(0, 26);
-        while (end == begin)
-            end = 65+Random.Range(0, 26);
+        int wrongLetter = 'A'+Random.Range(0, 26);
+        while (wrongLetter == firstLetter)
+            wrongLetter = 'A'+Random.Range(0, 26);
         if (Random.value < 0.5f)
         {
-            select1.text.text = ((char)begin).ToString();
-            select2.text.text = ((char)end).ToString();
+            select1.text.text = ((char)firstLetter).ToString();
+            select2.text.text = ((char)wrongLetter).ToString();
         }
         else
         {
-            select2.text.text = ((char)begin).ToString();
-            select1.text.text = ((char)end).ToString();
+            select2.text.text = ((char)firstLetter).ToString();
+            select1.text.text = ((char)wrongLetter).ToString();
         }
     }
 
